@@ -9,6 +9,7 @@ using OpenCvSharp.Extensions;
 using Service;
 using ServiceWpf;
 using DirectShowLib;
+using Window = System.Windows.Window;
 
 
 namespace Service
@@ -128,11 +129,11 @@ namespace Service
             else
             {
                 // DirectShow対応カメラをOpenする
-                VideoCapture videoCapture = new VideoCapture(CaptureDevice.DShow, camID);
+                VideoCapture videoCapture = new VideoCapture(camID, VideoCaptureAPIs.DSHOW);
 
                 // Camera解像度の設定
-                videoCapture.Set(CaptureProperty.FrameWidth, CommonConstants.CamParams.CAMERA_PREVIEW_WIDTH);
-                videoCapture.Set(CaptureProperty.FrameHeight, CommonConstants.CamParams.CAMERA_PREVIEW_HEIGHT);
+                videoCapture.Set(VideoCaptureProperties.FrameWidth, CommonConstants.CamParams.CAMERA_PREVIEW_WIDTH);
+                videoCapture.Set(VideoCaptureProperties.FrameHeight, CommonConstants.CamParams.CAMERA_PREVIEW_HEIGHT);
 
                 // Open出来たか？
                 if (videoCapture.IsOpened())
@@ -173,10 +174,10 @@ namespace Service
             {
                 for (int modelIndex = 0; modelIndex < CommonConstants.ModelParams.ModelDeviceIds.Length; modelIndex++)
                 {
-                    // Vid and Pid are written as four uppercase hex digits and MI as two, so Vid
-                    // 0x1A2B, Pid 0xC3, MI 0 gives "usb#vid_1A2B&pid_00C3&mi_00"; Contains is
-                    // case-sensitive.
-                    string patternID = String.Format("usb#vid_{0:X4}&pid_{1:X4}&mi_{2:X2}",
+                    // Vid and Pid are written as four lowercase hex digits and MI as two, so Vid
+                    // 0x1A2B, Pid 0xC3, MI 0 gives "usb#vid_1a2b&pid_00c3&mi_00", the case of
+                    // DirectShow device paths; Contains is case-sensitive.
+                    string patternID = String.Format("usb#vid_{0:x4}&pid_{1:x4}&mi_{2:x2}",
                         CommonConstants.ModelParams.ModelDeviceIds[modelIndex].Vid,
                         CommonConstants.ModelParams.ModelDeviceIds[modelIndex].Pid,
                         CommonConstants.ModelParams.ModelDeviceIds[modelIndex].MI);

@@ -102,9 +102,10 @@ namespace Service
             
             getNotifyMessage(notifyMsg, 5120);
 
-            // The whole 5120-byte buffer is decoded, so the unused tail becomes U+0000 characters.
-            // The argument parser ignores them only when they come after the last closing quote.
-            string message = System.Text.Encoding.GetEncoding("utf-8").GetString(notifyMsg);
+            // Only the bytes before the first NUL are decoded, so a line that ends with its key
+            // keeps the key as its command.
+            int length = Array.IndexOf(notifyMsg, (Byte)0);
+            string message = System.Text.Encoding.GetEncoding("utf-8").GetString(notifyMsg, 0, length < 0 ? notifyMsg.Length : length);
             string command = string.Empty;
             List<string> value = new List<string>();
             if(!parseMessage(message, ref command, ref value)) {
@@ -470,7 +471,9 @@ namespace Service
                 return null;
             }
 
-            string message = System.Text.Encoding.GetEncoding("utf-8").GetString(response);
+            // Only the bytes before the first NUL are decoded, as in NotifCallback.
+            int length = Array.IndexOf(response, (Byte)0);
+            string message = System.Text.Encoding.GetEncoding("utf-8").GetString(response, 0, length < 0 ? response.Length : length);
             string command2 = string.Empty;
             List<string> value = new List<string>();
             if(!parseMessage(message, ref command2, ref value)) {
@@ -686,8 +689,8 @@ namespace Service
             CommonConstants.CamConstants.CamObject obj;
             string val;
             camPrm.get(out obj, out val);
-            // CAM_MIN means there is nothing to send.
-            if(obj == CommonConstants.CamConstants.CamObject.CAM_MIN) return;
+            // CAM_OBJECT_UNDEFINED means there is nothing to send.
+            if(obj == CommonConstants.CamConstants.CamObject.CAM_OBJECT_UNDEFINED) return;
 
             string command = CommonConstants.CamConstants.getCommand(obj);
 

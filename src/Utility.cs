@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows;
 using System.Windows.Interop;
 
@@ -119,6 +121,46 @@ namespace Service
 
             //メニューの活性/非活性を切り替える
             EnableMenuItem(hMenu, SC_CLOSE, MF_BYCOMMAND | (activation ? MF_ENABLED : MF_GRAYED));
+        }
+    }
+
+    class DialogCloser
+    {
+        private const UInt32 WM_CLOSE = 0x0010;
+        // Window class of the Win32 dialogs: message boxes and the file and folder dialogs
+        private const string DIALOG_CLASS_NAME = "#32770";
+
+        private delegate bool EnumThreadWndProc(IntPtr hWnd, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool EnumThreadWindows(uint dwThreadId, EnumThreadWndProc lpfn, IntPtr lParam);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);
+
+        [DllImport("user32.dll")]
+        private static extern bool PostMessage(IntPtr hWnd, UInt32 msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// Closes every dialog still open on the threads of this process.
+        /// </summary>
+        public static void Execute()
+        {
+            EnumThreadWndProc closeDialog = (hWnd, lParam) =>
+            {
+                StringBuilder className = new StringBuilder(256);
+                GetClassName(hWnd, className, className.Capacity);
+                if (className.ToString() == DIALOG_CLASS_NAME)
+                {
+                    PostMessage(hWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+                }
+                return true;
+            };
+
+            foreach (ProcessThread thread in Process.GetCurrentProcess().Threads)
+            {
+                EnumThreadWindows((uint)thread.Id, closeDialog, IntPtr.Zero);
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ using System.Xml;
 using OpenCvSharp.Extensions;
 using Service;
 
-using static Service.CommonConstants;
+using Service.CommonConstants;
 using static Service.CommonConstants.CommonParams;
 using static Service.CommonConstants.ImportConstants;
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ServiceWpf
+{
+    public partial class App : Application
+    {
+    }
+}

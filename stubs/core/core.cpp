@@ -323,7 +323,7 @@ namespace
         for (size_t written = 0; written < data.size();)
         {
             size_t length = std::min(CHUNK_SIZE, data.size() - written);
-            if (!file.write(data.data() + written, length))
+            if (!file.write(data.data() + written, length).flush())
             {
                 return false;
             }
@@ -334,11 +334,6 @@ namespace
                 reported = percent;
                 report(percent);
             }
-        }
-        file.flush();
-        if (!file)
-        {
-            return false;
         }
         if (reported != 100)
         {

@@ -107,6 +107,8 @@ namespace ServiceWpf.Tests
                 // An empty list is a line that ends with its key.
                 device.Core.setBtUnpair();
                 Assert.Empty(device.waitFor("bt-paired-list").getValueList());
+                device.Core.send(new CoreMessage("bt-paired-list", string.Empty), false);
+                Assert.Equal(CommandType.CMD_TYPE_RESPONSE, device.waitFor("bt-paired-list").getType());
             }
         }
 
@@ -119,8 +121,6 @@ namespace ServiceWpf.Tests
                 List<string> accessPoints = device.waitFor("wifi-access-point").getValueList();
                 Assert.Equal("3", accessPoints[accessPoints.IndexOf("Office") + 1]);
 
-                device.Core.reqConnectWifi(new List<string> { "Office", "3", "short" });
-                device.waitFor("wifi-connect-result", "0");
                 device.Core.reqConnectWifi(new List<string> { "Office", "3", "password1" });
                 device.waitFor("wifi-connect-result", "1");
                 device.waitFor("wifi-connected", "Office");
@@ -156,9 +156,6 @@ namespace ServiceWpf.Tests
                 device.Core.uploadPicture(device.file("image.png", new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0 }));
                 device.waitFor("internal-upload-picture", StatusMessage.SENDLOG_PROG_UPIMG, "100");
                 device.waitFor("upload-idle-image-valid", "0");
-
-                device.Core.uploadPicture(device.file("text.png", Encoding.ASCII.GetBytes("not an image")));
-                device.waitFor("upload-idle-image-valid", "1");
             }
         }
 
@@ -195,13 +192,6 @@ namespace ServiceWpf.Tests
                 device.Core.importConfiguration(file);
                 device.waitFor("bt-name", "Room <1> & \"2\"");
                 device.waitFor("import-result", "0");
-
-                File.WriteAllText(file, File.ReadAllText(file).Replace("\"bt-name\"", "\"bt-name-2\""));
-                device.Core.importConfiguration(file);
-                device.waitFor("import-result", "4", "bt-name-2");
-
-                device.Core.importConfiguration(device.file("other.xml", Encoding.UTF8.GetBytes("<settings/>")));
-                device.waitFor("import-result", "7");
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Service;
 using Service.CommonConstants;
 using Xunit;
@@ -56,6 +57,11 @@ namespace ServiceWpf.Tests
                 device.Core.saveCameraPTZ(CamParams.PtzList.Count, "1", "2", "3");
                 device.Core.restoreCameraPTZ(-1);
                 Assert.Equal(string.Empty, device.messagesUntilReady());
+
+                // The stand-in's log holds every line it received.
+                device.Core.getLogs(device.folder());
+                device.waitFor("internal-download-log", StatusMessage.SENDLOG_PROG_LOG, "100");
+                Assert.DoesNotContain("set  ", File.ReadAllText(Directory.GetFiles(device.folder()).Single()));
             }
         }
 

@@ -136,22 +136,25 @@ namespace
     std::string gPendingCertificate;
     std::string gLog;
 
-    void loadDefaults(char group)
+    // The defaults of one group, or of every setting for group 0.
+    std::map<std::string, Values> defaultsOf(char group)
     {
+        std::map<std::string, Values> defaults;
         for (const Setting& setting : SETTINGS)
         {
             if (group == 0 || setting.group == group)
             {
-                gValues[setting.key] = setting.defaults;
+                defaults[setting.key] = setting.defaults;
             }
         }
+        return defaults;
     }
 
     std::map<std::string, Values>& values()
     {
         if (gValues.empty())
         {
-            loadDefaults(0);
+            gValues = defaultsOf(0);
         }
         return gValues;
     }
@@ -242,19 +245,6 @@ namespace
         }
     }
 
-    void resetGroup(char group)
-    {
-        std::map<std::string, Values> defaults;
-        for (const Setting& setting : SETTINGS)
-        {
-            if (group == 0 || setting.group == group)
-            {
-                defaults[setting.key] = setting.defaults;
-            }
-        }
-        applyAll(defaults);
-    }
-
     std::string fileName(const std::string& path)
     {
         size_t slash = path.find_last_of("/\\");
@@ -275,7 +265,38 @@ namespace
 
     const size_t CHUNK_SIZE = 4096;
 
-    // Reports 0 first and 100 last, and every percent change between as the chunks go.
+    // Reports 0 at once, then every percent change as the bytes go, and 100 at the end.
+    class Progress
+    {
+    public:
+        explicit Progress(const std::function<void(int)>& report) : mReport(report)
+        {
+            mReport(0);
+        }
+
+        void step(size_t done, size_t total)
+        {
+            int percent = (int)(done * 100 / total);
+            if (percent != mReported)
+            {
+                mReported = percent;
+                mReport(percent);
+            }
+        }
+
+        void finish()
+        {
+            if (mReported != 100)
+            {
+                mReport(100);
+            }
+        }
+
+    private:
+        const std::function<void(int)>& mReport;
+        int mReported = 0;
+    };
+
     bool readWithProgress(const char* path, std::string& data, const std::function<void(int)>& report)
     {
         std::ifstream file(path, std::ios::binary);
@@ -286,8 +307,7 @@ namespace
         file.seekg(0, std::ios::end);
         size_t size = (size_t)file.tellg();
         file.seekg(0, std::ios::beg);
-        report(0);
-        int reported = 0;
+        Progress progress(report);
         char chunk[CHUNK_SIZE];
         while (data.size() < size)
         {
@@ -297,17 +317,9 @@ namespace
                 return false;
             }
             data.append(chunk, (size_t)file.gcount());
-            int percent = (int)(data.size() * 100 / size);
-            if (percent != reported)
-            {
-                reported = percent;
-                report(percent);
-            }
+            progress.step(data.size(), size);
         }
-        if (reported != 100)
-        {
-            report(100);
-        }
+        progress.finish();
         return true;
     }
 
@@ -318,8 +330,7 @@ namespace
         {
             return false;
         }
-        report(0);
-        int reported = 0;
+        Progress progress(report);
         for (size_t written = 0; written < data.size();)
         {
             size_t length = std::min(CHUNK_SIZE, data.size() - written);
@@ -328,17 +339,9 @@ namespace
                 return false;
             }
             written += length;
-            int percent = (int)(written * 100 / data.size());
-            if (percent != reported)
-            {
-                reported = percent;
-                report(percent);
-            }
+            progress.step(written, data.size());
         }
-        if (reported != 100)
-        {
-            report(100);
-        }
+        progress.finish();
         return true;
     }
 
@@ -551,7 +554,7 @@ namespace
             {
                 return 1;
             }
-            resetGroup(first == "1" ? 'n' : 0);
+            applyAll(defaultsOf(first == "1" ? 'n' : 0));
         }
         else if (key == "restart")
         {
@@ -577,7 +580,7 @@ namespace
         }
         else if (key == "camera-reset")
         {
-            resetGroup('c');
+            applyAll(defaultsOf('c'));
         }
         else if (key == "bt-pair")
         {

@@ -94,6 +94,31 @@ namespace ServiceWpf.Tests
         }
 
         [Fact]
+        public void FramesAndTurnsFaceFocusBeamformingOffBeyondItsDistance()
+        {
+            using (DeviceSession device = new DeviceSession())
+            {
+                device.Core.send(new CoreMessage("mic-soundcap", "1"), true);
+                device.waitFor("mic-soundcap", "1");
+
+                string maxDistance = (CamConstants.SMARTFRAMING_MAXDIST_LIMIT_FFBF_ENABLE + 1.5).ToString();
+                CamConstants.CamChangedParam param = new CamConstants.CamChangedParam();
+                param.set(CamConstants.getObject("checkboxEnableSmartFraming"), "1");
+                device.Core.setCamCmd(param);
+                param.set(CamConstants.getObject("comboboxSmartFramingMode"), "1");
+                device.Core.setCamCmd(param);
+                param.set(CamConstants.getObject("sliderSmartFramingMaxDistance"), maxDistance);
+                device.Core.setCamCmd(param);
+                device.Core.setFaceFocusBeamforming(false);
+
+                device.waitFor("camera-enable-smart-framing", "1");
+                device.waitFor("camera-framing-mode", "1");
+                device.waitFor("camera-zone-depth", maxDistance);
+                device.waitFor("mic-soundcap", "0");
+            }
+        }
+
+        [Fact]
         public void PairsAndUnpairsBluetooth()
         {
             using (DeviceSession device = new DeviceSession())

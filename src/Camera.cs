@@ -152,6 +152,7 @@ namespace Service
                     // The flag is cleared so a device that fails to open is not reopened in a
                     // loop.
                     mCaptureEnable = false;
+                    videoCapture.Dispose();
                     // 使用できない
                     setStatus(CameraStatus.cameraUnavailable);
                     return;

@@ -13,6 +13,7 @@ namespace Service
     {
         private System.Windows.Window mOwner;
         private Core mCore;
+        private bool mSubmitted;
 
         public CertificatePasswordDialog(System.Windows.Window owner, Core core, bool isInitReq)
         {
@@ -31,7 +32,11 @@ namespace Service
 
         private void CertificatePasswordDialog_Closed(object sender, EventArgs e)
         {
-            mCore.reqCancelCertificatePassword();
+            // A submitted password is not followed by a cancel request.
+            if (!mSubmitted)
+            {
+                mCore.reqCancelCertificatePassword();
+            }
             try
             {
                 if (mOwner.IsEnabled == false)
@@ -54,6 +59,7 @@ namespace Service
                 return;
             }
             mCore.reqCertificatePassword(passwordboxPassword.Password.ToString());
+            mSubmitted = true;
             Close();
         }
 

@@ -236,6 +236,11 @@ namespace Service
         private void ListView_AccessPointList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             int index = listviewAP.SelectedIndex;
+            // A deselected row leaves no selection; the settings stay as they are.
+            if (index == -1)
+            {
+                return;
+            }
             string selectedSsid = mAccessPointList[index].Ssid;
             WifiSecurity selectedSecurity = mAccessPointList[index].Security;
 

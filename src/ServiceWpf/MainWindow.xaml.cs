@@ -1562,17 +1562,19 @@ namespace ServiceWpf
             for (int i = 0; i < mBtPairedDevice.Count; i++)
             {
                 bool isConnected = !(pairedMacList.IndexOf(mBtPairedDevice[i].mac) == -1);
-                Dispatcher.BeginInvoke(new Action<int, bool>((idx,iscnct) =>
+                // The name and MAC are taken now, as the list may be cleared or refilled before
+                // the UI runs this.
+                Dispatcher.BeginInvoke(new Action<string[], bool>((content,iscnct) =>
                 {
                     ListViewItem item = new ListViewItem();
-                    item.Content = new string[] { mBtPairedDevice[idx].name, mBtPairedDevice[idx].mac };
+                    item.Content = content;
                     item.Foreground = Brushes.Black;
                     if (iscnct)
                     {
                         item.FontWeight = FontWeights.Bold;
                     }
                     listviewPairedDevices.Items.Add(item);
-                }), i, isConnected);
+                }), new string[] { mBtPairedDevice[i].name, mBtPairedDevice[i].mac }, isConnected);
             }
         }
 

@@ -225,10 +225,10 @@ namespace Service
             mConnectionCode = devAttach(0, debugCallback, eventCallback);
            
             // When notification setup fails, the value returned by devAttach is overwritten with
-            // 0.
+            // CONNECT_UNSUPPORT.
             if(notifCtrl(1, notifCallback) != 0) {   // asychronously notified on any change of Device Model or Firmware Version
                 Log.Logit(CommonConstants.StatusMessage.SENDLOG_FAIL_NOTIFY);
-                mConnectionCode = 0;
+                mConnectionCode = (int)CommonConstants.DeviceConnectionMode.CONNECT_UNSUPPORT;
             }
             
             // This is the only consumer of mCommandToCoreQueue, so queued commands run one at a

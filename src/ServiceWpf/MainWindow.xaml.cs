@@ -805,13 +805,13 @@ namespace ServiceWpf
 
         private void receivePtzPreset(CoreMessage m)
         {
-            if (m.getValueList().Count != 3)
+            if (m.getValueList().Count != (int)CamParams.PtzPresets.PTZ_PRESETS_MAX)
             {
                 return;
             }
-            mCore.setCameraZoom(m.getValueList()[2]);
-            mCore.setCameraPan(m.getValueList()[0]);
-            mCore.setCameraTilt(m.getValueList()[1]);
+            mCore.setCameraZoom(m.getValueList()[(int)CamParams.PtzPresets.PTZ_PRESETS_ZOOM]);
+            mCore.setCameraPan(m.getValueList()[(int)CamParams.PtzPresets.PTZ_PRESETS_PAN]);
+            mCore.setCameraTilt(m.getValueList()[(int)CamParams.PtzPresets.PTZ_PRESETS_TILT]);
         }
 
         private void receiveFwupProgress(CoreMessage m)
@@ -823,7 +823,7 @@ namespace ServiceWpf
                 return;
             }
 
-            if ((int.TryParse(m.getValueList()[0], out progress)) && ((0 <= progress) && (progress <= 100)))
+            if ((int.TryParse(m.getValueList()[0], out progress)) && ((0 <= progress) && (progress <= FwupConstants.FWUP_DONE_PERCENTAGE)))
             {
                 setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_UPDATE, progress);
                 return;
@@ -848,17 +848,17 @@ namespace ServiceWpf
                 return;
             }
 
-            switch (result)
+            switch ((FwupConstants.FwupResult)result)
             {
-                case 0:
+                case FwupConstants.FwupResult.FWUP_RESULT_SUCCEED:
                     setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_FINISH_SUCCEED, FwupConstants.FWUP_DONE_PERCENTAGE);
                     break;
-                case 1:
+                case FwupConstants.FwupResult.FWUP_RESULT_FAILED:
                     currentProgress = 0;
                     Dispatcher.Invoke(new Action(() => currentProgress = (int)progressbarUpgrade.Value));
                     setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_FINISH_FAILED, currentProgress);
                     break;
-                case 2:
+                case FwupConstants.FwupResult.FWUP_RESULT_SKIPPED:
                     setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_FINISH_SKIPPED, FwupConstants.FWUP_DONE_PERCENTAGE);
                     break;
                 default:
@@ -898,34 +898,34 @@ namespace ServiceWpf
                 }
             }
 
-            switch (result)
+            switch ((ImportResult)result)
             {
-                case 0:
+                case ImportResult.IMPORT_RESULT_SUCCEED:
                     setStatus(StatusMessage.IMPORT_CONF_SUCCEED);
                     break;
-                case 1:
+                case ImportResult.IMPORT_RESULT_SUCCEED_MODEL_DIFF:
                     setStatus(StatusMessage.IMPORT_CONF_SUCCEED);
                     break;
-                case 2:
+                case ImportResult.IMPORT_RESULT_SUCCEED_VERSION_DIFF:
                     setStatus(StatusMessage.IMPORT_CONF_SUCCEED);
                     break;
-                case 3:
+                case ImportResult.IMPORT_RESULT_SUCCEED_OUT_OF_RANGE_VALUE:
                     MessageBox.Show(string.Format(StatusMessage.IMPORT_CONF_TEXT1_SUCCEED, valuesAligned), "Import successful", MessageBoxButton.OK, MessageBoxImage.Warning);
                     setStatus(StatusMessage.IMPORT_CONF_SUCCEED);
                     break;
-                case 4:
+                case ImportResult.IMPORT_RESULT_SUCCEED_EXCLUD_COMMANDS:
                     MessageBox.Show(string.Format(StatusMessage.IMPORT_CONF_TEXT2_SUCCEED, valuesAligned), "Import successful", MessageBoxButton.OK, MessageBoxImage.Warning);
                     setStatus(StatusMessage.IMPORT_CONF_SUCCEED);
                     break;
-                case 5:
+                case ImportResult.IMPORT_RESULT_FAILED:
                     showImportConfigMsgOtherInvalid();
                     setStatus(StatusMessage.IMPORT_CONF_FAILED);
                     break;
-                case 6: 
+                case ImportResult.IMPORT_RESULT_FAILED_EXTENSION_ERROR:
                     showImportConfigMsgExtInvalid();
                     setStatus(StatusMessage.IMPORT_CONF_FAILED);
                     break;
-                case 7:
+                case ImportResult.IMPORT_RESULT_FAILED_FORMAT_ERROR:
                     showImportConfigMsgFormatInvalid();
                     setStatus(StatusMessage.IMPORT_CONF_FAILED);
                     break;
@@ -1366,12 +1366,12 @@ namespace ServiceWpf
 
         private void receiveFwupUpload(int progress)
         {
-            if ((0 <= progress) && (progress < 100))
+            if ((0 <= progress) && (progress < FwupConstants.FWUP_DONE_PERCENTAGE))
             {
                 setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_UPLOAD, progress);
                 return;
             }
-            if (progress == 100)
+            if (progress == FwupConstants.FWUP_DONE_PERCENTAGE)
             {
                 setUpgradeMessage(FwupConstants.FwupStatus.FWUP_STATUS_PREUPDATE, 0);
                 return;
@@ -1882,30 +1882,30 @@ namespace ServiceWpf
         private void restoreSettingsScreen()
         {
             Button relatedButton;
-            switch (tabControlSettings.SelectedIndex)
+            switch ((Screen.SettingsScreenIndex)tabControlSettings.SelectedIndex)
             {
-                case 0:
+                case Screen.SettingsScreenIndex.ADMIN:
                     relatedButton = buttonAdminSubmit;
                     resetPasswordSettings();
                     break;
-                case 1:
+                case Screen.SettingsScreenIndex.AUDIO:
                     relatedButton = buttonAudioSubmit;
                     break;
-                case 2:
+                case Screen.SettingsScreenIndex.BLUETOOTH:
                     relatedButton = buttonBluetoothSubmit;
                     break;
-                case 5:
+                case Screen.SettingsScreenIndex.DISPLAY:
                     relatedButton = buttonDisplaySubmit;
                     setStandbyScreenImageToUI();
                     break;
-                case 6:
+                case Screen.SettingsScreenIndex.NETWORK:
                     relatedButton = buttonNetworkSubmit;
                     break;
-                case 7:
+                case Screen.SettingsScreenIndex.REGION:
                     relatedButton = buttonRegionSubmit;
                     break;
-                case 3:
-                case 4:
+                case Screen.SettingsScreenIndex.CAMERA:
+                case Screen.SettingsScreenIndex.MEETING_AREA:
                 default:
                     return;
             };
@@ -1953,9 +1953,9 @@ namespace ServiceWpf
 
         private void restoreToolsScreen()
         {
-            switch (tabControlTools.SelectedIndex)
+            switch ((Screen.ToolsScreenIndex)tabControlTools.SelectedIndex)
             {
-                case 1:
+                case Screen.ToolsScreenIndex.CONFIGURATION:
                     resetConfiguration();
                     break;
                 default:
@@ -2043,13 +2043,13 @@ namespace ServiceWpf
                 return;
             }
 
-            mCore.reqPairingMode(1.ToString());
+            mCore.reqPairingMode(((int)BtConstants.Pairing.BT_ENTER_PAIRING_MODE_VAL).ToString());
             setStatus(StatusMessage.BLUETOOTH_SETTING_SAVE);
         }
 
         private void buttonExitPairingMode_Click(object sender, RoutedEventArgs e)
         {
-            mCore.reqPairingMode(0.ToString());
+            mCore.reqPairingMode(((int)BtConstants.Pairing.BT_EXIT_PAIRING_MODE_VAL).ToString());
             setStatus(StatusMessage.BLUETOOTH_SETTING_SAVE);
         }
 
@@ -3356,7 +3356,7 @@ namespace ServiceWpf
         {
             string modelList = "";
 
-            for (int i = (int)ModelParams.Model.CS_500; i < 3; i++)
+            for (int i = (int)ModelParams.Model.CS_500; i < (int)ModelParams.Model.MODEL_MAX; i++)
             {
                 if (i != (int)ModelParams.Model.CS_500)
                 {

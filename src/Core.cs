@@ -474,14 +474,14 @@ namespace Service
             // Only the bytes before the first NUL are decoded, as in NotifCallback.
             int length = Array.IndexOf(response, (Byte)0);
             string message = System.Text.Encoding.GetEncoding("utf-8").GetString(response, 0, length < 0 ? response.Length : length);
-            string command2 = string.Empty;
+            string receivedCommand = string.Empty;
             List<string> value = new List<string>();
-            if(!parseMessage(message, ref command2, ref value)) {
+            if(!parseMessage(message, ref receivedCommand, ref value)) {
                 Log.Logit("failed to parse message");
                 return null;
             }
             
-            CoreMessage receivceMsg = new CoreMessage(command2, value);
+            CoreMessage receivceMsg = new CoreMessage(receivedCommand, value);
             receivceMsg.setType(CommonConstants.CommandType.CMD_TYPE_RESPONSE);
             return receivceMsg;
         }
@@ -678,8 +678,7 @@ namespace Service
         //camera
         public void setFaceFocusBeamforming(bool val)
         {
-            string command = "mic-soundcap";
-            CoreMessage msg = new CoreMessage(command, val ? "1" : "0");
+            CoreMessage msg = new CoreMessage("mic-soundcap", val ? "1" : "0");
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
@@ -815,16 +814,14 @@ namespace Service
 
         public void reqCertificatePassword(string password)
         {
-            CoreMessage msg;
-            msg = new CoreMessage("certificate-password", password);
+            CoreMessage msg = new CoreMessage("certificate-password", password);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void reqCancelCertificatePassword()
         {
-            CoreMessage msg;
-            msg = new CoreMessage("cancel-certificate-password");
+            CoreMessage msg = new CoreMessage("cancel-certificate-password");
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }

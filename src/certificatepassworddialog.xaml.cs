@@ -58,7 +58,7 @@ namespace Service
                 passwordboxPassword.Focus();
                 return;
             }
-            mCore.reqCertificatePassword(passwordboxPassword.Password.ToString());
+            mCore.reqCertificatePassword(passwordboxPassword.Password);
             mSubmitted = true;
             Close();
         }

@@ -38,9 +38,9 @@ namespace Service
 
         private void Button_ClickLogin(object sender, System.Windows.RoutedEventArgs e)
         {
-            string str = ((MainWindow)mOwner).getMd5Sum(passwordboxLoginPassword.Password);
+            string enteredMd5 = ((MainWindow)mOwner).getMd5Sum(passwordboxLoginPassword.Password);
             string md5 = ((MainWindow)mOwner).getMd5Password();
-            if (str.Equals(md5))
+            if (enteredMd5.Equals(md5))
             {
                 ((MainWindow)mOwner).init();
                 ((MainWindow)mOwner).Activate();
@@ -86,9 +86,9 @@ namespace Service
 
         private void transitInitialGrid()
         {
-            string str = ((MainWindow)mOwner).getMd5Sum("");
+            string emptyMd5 = ((MainWindow)mOwner).getMd5Sum("");
             string md5 = ((MainWindow)mOwner).getMd5Password();
-            if (str.Equals(md5))
+            if (emptyMd5.Equals(md5))
             {
                 VisibleSetPasswordGrid();
             } else {

@@ -1616,23 +1616,23 @@ namespace ServiceWpf
             }));
         }
 
-        private void changeNetworkStatus(string v1, string v2)
+        private void changeNetworkStatus(string enableNetwork, string connectedNetwork)
         {
             string status = string.Empty;
 
-            if (v1.Equals("0"))
+            if (enableNetwork.Equals("0"))
             {
                 status = "disabled";
             }
-            else if (v1.Equals("1"))
+            else if (enableNetwork.Equals("1"))
             {
-                if (v2.Equals(""))
+                if (connectedNetwork.Equals(""))
                 {
                     status = "not connected";
                 }
                 else
                 {
-                    status = "connected to " + v2;
+                    status = "connected to " + connectedNetwork;
                 }
             }
 
@@ -2100,11 +2100,10 @@ namespace ServiceWpf
 
         private void buttonSavePTZ_Click(object sender, RoutedEventArgs e)
         {
-            int num = comboboxPtzHome.SelectedIndex;
             string panValue = ((int)(sliderPan.Value)).ToString();
             string tiltValue = ((int)(sliderTilt.Value)).ToString();
             string zoomValue = ((int)(sliderZoom.Value)).ToString();
-            mCore.saveCameraPTZ(num, panValue, tiltValue, zoomValue);
+            mCore.saveCameraPTZ(comboboxPtzHome.SelectedIndex, panValue, tiltValue, zoomValue);
             setStatus(StatusMessage.CAMERA_PTZ_SAVE);
         }
 
@@ -2800,9 +2799,8 @@ namespace ServiceWpf
         public string getMd5Sum(string pass)
         {
             UTF8Encoding u = new UTF8Encoding();
-            string temp = pass;
-            byte[] teBytes = u.GetBytes(temp);
-            return BitConverter.ToString(((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(teBytes)).Replace("-", String.Empty).ToLower();
+            byte[] passBytes = u.GetBytes(pass);
+            return BitConverter.ToString(((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(passBytes)).Replace("-", String.Empty).ToLower();
         }
 
         private bool hasInvalidHostname()

@@ -85,7 +85,7 @@ namespace Service
             // Event type 0xFF becomes an "internal-connection"/"disconnect" notification; every
             // other type is only logged.
             if(type == 0xFF) {
-                CoreMessage msg = new CoreMessage("internal-connection","disconnect");
+                CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_CONNECTION,"disconnect");
                 mNotifyFromCoreQueue.Add(msg);
             }
             Log.Logit("event " + type.ToString() );
@@ -127,42 +127,42 @@ namespace Service
         private static void sendFwup(string log, int percent)
         {
             List<string> value = new List<string> {log, percent.ToString()};
-            CoreMessage msg = new CoreMessage("internal-fwup", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_FWUP, value);
             mNotifyFromCoreQueue.Add(msg);
         }
 
         private static void sendImport(string log, int percent)
         {
             List<string> value = new List<string> { log, percent.ToString() };
-            CoreMessage msg = new CoreMessage("internal-import", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_IMPORT, value);
             mNotifyFromCoreQueue.Add(msg);
         }
 
         private static void sendExport(string log, int percent)
         {
             List<string> value = new List<string> { log, percent.ToString() };
-            CoreMessage msg = new CoreMessage("internal-export", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_EXPORT, value);
             mNotifyFromCoreQueue.Add(msg);
         }
 
         private static void sendPicture(string log, int percent)
         {
             List<string> value = new List<string> { log, percent.ToString() };
-            CoreMessage msg = new CoreMessage("internal-upload-picture", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_UPLOADPIC, value);
             mNotifyFromCoreQueue.Add(msg);
         }
         
         private static void sendCertificate(string log, int percent)
         {
             List<string> value = new List<string> { log, percent.ToString() };
-            CoreMessage msg = new CoreMessage("internal-upload-certificate", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_UPLOADCERT, value);
             mNotifyFromCoreQueue.Add(msg);
         }
         
         private static void sendDlLog(string log, int percent)
         {
             List<string> value = new List<string> { log, percent.ToString() };
-            CoreMessage msg = new CoreMessage("internal-download-log", value);
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_DL_LOG, value);
             mNotifyFromCoreQueue.Add(msg);
         }
 
@@ -261,11 +261,11 @@ namespace Service
         private bool handleInternalCommand(CoreMessage m)
         {
             string command = m.getCommand();
-            if(command.Equals( "going-down" )) {
+            if(command.Equals( CommonConstants.InternalCommand.SHUTDOWN )) {
                 mNotifyFromCoreQueue.Add(m);
                 return true;
             } 
-            if(command.Equals( "ready" )) {
+            if(command.Equals( CommonConstants.InternalCommand.READY )) {
                 mNotifyFromCoreQueue.Add(m);
             }
             return false;
@@ -297,7 +297,7 @@ namespace Service
                     {
                         sendFwup(CommonConstants.StatusMessage.SENDLOG_FAIL_FWUP, 0);
                         Log.Logit(CommonConstants.StatusMessage.SENDLOG_FAIL_FWUP);
-                        CoreMessage _msg = new CoreMessage("internal-connection","disconnect");
+                        CoreMessage _msg = new CoreMessage(CommonConstants.InternalCommand.INTERNAL_CONNECTION,"disconnect");
                         mNotifyFromCoreQueue.Add(_msg);
                     }
                 }
@@ -626,28 +626,28 @@ namespace Service
         /// </summary>
         public int setMd5Password(string val)// allow "" to overwrite existing password
         {
-            CoreMessage msg = new CoreMessage("md5-password", val);
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.MD5_PASSWORD, val);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             return setBlocking(msg);
         }
 
         public CoreMessage getMd5Password()
         {
-            CoreMessage msg = new CoreMessage("md5-password");
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.MD5_PASSWORD);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             return getBlocking(msg);
         }
 
         public CoreMessage getDeviceModel()
         {
-            CoreMessage msg = new CoreMessage("device-model");
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.DEVICE_MODEL);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             return getBlocking(msg);
         }
 
         public CoreMessage getFirmwareVersion()
         {
-            CoreMessage msg = new CoreMessage("base-ver");
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.FIRMWARE_VERSION);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             return getBlocking(msg);
         }
@@ -655,21 +655,21 @@ namespace Service
 
         public void resetNetwork()
         {
-            CoreMessage msg = new CoreMessage("reset-setting", CommonConstants.SysConstants.RESET_NETWORK_VAL);
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.REQ_RESET, CommonConstants.SysConstants.RESET_NETWORK_VAL);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void resetAll()
         {
-            CoreMessage msg = new CoreMessage("reset-setting", CommonConstants.SysConstants.RESET_FACTORY_VAL);
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.REQ_RESET, CommonConstants.SysConstants.RESET_FACTORY_VAL);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void setRestart()
         {
-            CoreMessage msg = new CoreMessage("restart");
+            CoreMessage msg = new CoreMessage(CommonConstants.SysCommand.REQ_RESTART);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
@@ -678,7 +678,7 @@ namespace Service
         //camera
         public void setFaceFocusBeamforming(bool val)
         {
-            CoreMessage msg = new CoreMessage("mic-soundcap", val ? "1" : "0");
+            CoreMessage msg = new CoreMessage(CommonConstants.AudioCommand.MIC_FACEFOCUS_BEAMFORMING, val ? "1" : "0");
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
@@ -700,21 +700,21 @@ namespace Service
 
         public void setCameraPan(string val)
         {
-            CoreMessage msg = new CoreMessage("camera-pan", val);
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.PAN, val);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void setCameraTilt(string val)
         {
-            CoreMessage msg = new CoreMessage("camera-tilt", val);
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.TILT, val);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void setCameraZoom(string val)
         {
-            CoreMessage msg = new CoreMessage("camera-zoom", val);
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.ZOOM, val);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
@@ -746,7 +746,7 @@ namespace Service
         //save all camera setting include pan,tilt,zoom and image adjustment
         public void saveCameraSetting()
         {
-            CoreMessage msg = new CoreMessage("camera-save");
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.REQ_SAVE);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
@@ -754,14 +754,14 @@ namespace Service
         //restore all camera setting include pan,tilt,zoom and image adjustment
         public void restoreCameraSetting()
         {
-            CoreMessage msg = new CoreMessage("camera-restore");
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.REQ_RESTORE);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void resetCameraSetting()
         {
-            CoreMessage msg = new CoreMessage("camera-reset");
+            CoreMessage msg = new CoreMessage(CommonConstants.CamCommand.REQ_RESET);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
@@ -769,21 +769,21 @@ namespace Service
         //bluetooth
         public void reqPairingMode(string val)
         {
-            CoreMessage msg = new CoreMessage("bt-pair", val);
+            CoreMessage msg = new CoreMessage(CommonConstants.BtCommand.REQ_PAIR, val);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void setBluetoothDisconnect()
         {
-            CoreMessage msg = new CoreMessage("bt-disconnect");
+            CoreMessage msg = new CoreMessage(CommonConstants.BtCommand.REQ_DISCONNECT);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void setBtUnpair()
         {
-            CoreMessage msg = new CoreMessage("bt-unpair");
+            CoreMessage msg = new CoreMessage(CommonConstants.BtCommand.REQ_UNPAIR);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
@@ -791,7 +791,7 @@ namespace Service
         //idle screen
         public void setIdleScreenImageSelection(string image)
         {
-            CoreMessage msg = new CoreMessage("idle-image", image);
+            CoreMessage msg = new CoreMessage(CommonConstants.DisplayCommand.IDLE_SCREEN_IMAGE, image);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_SET);
             mCommandToCoreQueue.Add(msg);
         }
@@ -800,42 +800,42 @@ namespace Service
         //wifi
         public void getAccessPoint()
         {
-            CoreMessage msg = new CoreMessage("wifi-access-point");
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.WIFI_ACCESS_POINT);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void reqConnectWifi( List<string> args)
         {
-            CoreMessage msg = new CoreMessage("wifi-connect", args);
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.REQ_CONNECT_WIFI, args);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void reqCertificatePassword(string password)
         {
-            CoreMessage msg = new CoreMessage("certificate-password", password);
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.REQ_CERT_PASSWORD, password);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public void reqCancelCertificatePassword()
         {
-            CoreMessage msg = new CoreMessage("cancel-certificate-password");
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.REQ_CANCEL_CERT_PASSWORD);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             mCommandToCoreQueue.Add(msg);
         }
 
         public CoreMessage getSavedNetworks()
         {
-            CoreMessage msg = new CoreMessage("wifi-known-networks");
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.WIFI_KNOWN_NET);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             return getBlocking(msg);
         }
 
         public void reqDeleteSavedNetwork(string ssid)
         {
-            CoreMessage msg = new CoreMessage("wifi-delete-known-network", ssid);
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.REQ_DEL_WIFI_KNOWN, ssid);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             // Calls sendReqCommand directly instead of queuing. It can therefore run before
             // commands still waiting in the queue; the lock only keeps native calls from
@@ -845,14 +845,14 @@ namespace Service
 
         public CoreMessage getUserCredentials()
         {
-            CoreMessage msg = new CoreMessage("user-credentials");
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.WIFI_USER_CRED);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_GET);
             return getBlocking(msg);
         }
 
         public void reqDeleteUserCredential(string credential)
         {
-            CoreMessage msg = new CoreMessage("user-credential-remove", credential);
+            CoreMessage msg = new CoreMessage(CommonConstants.NetCommand.REQ_DEL_USER_CRED, credential);
             msg.setType(CommonConstants.CommandType.CMD_TYPE_REQUEST);
             sendReqCommand(msg);
         }
@@ -909,7 +909,7 @@ namespace Service
         {
             notifCtrl(0, notifCallback);  // Stop device notification entry point for device connect/disconnect notification
 
-            CoreMessage msg = new CoreMessage("going-down");  // stop queueing
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.SHUTDOWN);  // stop queueing
             mCommandToCoreQueue.Add(msg);
 
             devDetach();
@@ -921,7 +921,7 @@ namespace Service
         /// </summary>
         public void ready()
         {
-            CoreMessage msg = new CoreMessage("ready");
+            CoreMessage msg = new CoreMessage(CommonConstants.InternalCommand.READY);
             mCommandToCoreQueue.Add(msg);
         }
     }

@@ -608,7 +608,7 @@ namespace ServiceWpf
         private void receiveAudioCommand(CoreMessage m)
         {
 
-            if (m.getCommand() == "mic-soundcap")
+            if (m.getCommand() == AudioCommand.MIC_FACEFOCUS_BEAMFORMING)
             {
                 receiveFaceFocusBeamforming(m);
             }
@@ -622,17 +622,17 @@ namespace ServiceWpf
 
             switch (m.getCommand())
             {
-                case "camera-ptz-preset1":
-                case "camera-ptz-preset2":
-                case "camera-ptz-preset3":
-                case "camera-ptz-preset4":
-                case "camera-ptz-preset5":
+                case CamCommand.PTZ_PRESETS_1:
+                case CamCommand.PTZ_PRESETS_2:
+                case CamCommand.PTZ_PRESETS_3:
+                case CamCommand.PTZ_PRESETS_4:
+                case CamCommand.PTZ_PRESETS_5:
                     if (m.getType() == CommandType.CMD_TYPE_RESPONSE)
                     {
                         receivePtzPreset(m);
                     }
                     break;
-                case "camera-zone-depth":
+                case CamCommand.SMARTFRAMING_MAXDIST:
                     if (mMaxDistanceWarningShow)
                     {
                         setCameraObjectEvent();
@@ -649,25 +649,25 @@ namespace ServiceWpf
         {
             switch (m.getCommand())
             {
-                case "upgrade-status":
+                case SysCommand.FWUP_PROGRESS:
                     receiveFwupProgress(m);
                     break;
-                case "upgrade-result":
+                case SysCommand.FWUP_RESULT:
                     receiveFwupResult(m);
                     break;
-                case "import-result":
+                case SysCommand.IMPORT_RESULT:
                     receiveImportResult(m);
                     break;
-                case "log-preparing-status":
+                case SysCommand.LOG_PREPARING_PROGRESS:
                     receiveLogPreparingProgress(m);
                     break;
-                case "device-status":
+                case SysCommand.DEVICE_STATUS:
                     receiveDeviceStatus(m);
                     break;
-                case "md5-password":
+                case SysCommand.MD5_PASSWORD:
                     receiveMd5Password(m);
                     break;
-                case "base-sernum":
+                case SysCommand.SERIAL_NUMBER:
                     receiveSerialNumber(m);
                     break;
                 default:
@@ -681,16 +681,16 @@ namespace ServiceWpf
         {
             switch (m.getCommand())
             {
-                case "bt-status":
+                case BtCommand.STATUS:
                     receiveBtStatus(m);
                     break;
-                case "bt-connected":
+                case BtCommand.CONNECTED:
                     receiveBtConnected(m);
                     break;
-                case "bt-paired-list":
+                case BtCommand.PAIRED_LIST:
                     receiveBtPairedList(m);
                     break;
-                case "bt-pin":
+                case BtCommand.PIN:
                     receiveBtPin(m);
                     break;
                 default:
@@ -706,10 +706,10 @@ namespace ServiceWpf
             removeDisplayObjectEvent();
             switch (m.getCommand())
             {
-                case "idle-image":
+                case DisplayCommand.IDLE_SCREEN_IMAGE:
                     receiveIdleScreenImage(m);
                     break;
-                case "upload-idle-image-valid":
+                case DisplayCommand.NOTIF_IDLE_SCRN_IMG_VALID:
                     receiveIdleScreenImageValid(m);
                     break;
                 default:
@@ -723,25 +723,25 @@ namespace ServiceWpf
         {
             switch (m.getCommand())
             {
-                case "wifi-enable":
+                case NetCommand.WIFI_ENABLE:
                     receiveWifiEnable(m);
                     break;
-                case "wifi-connected":
+                case NetCommand.WIFI_CONNECTED:
                     receiveWifiConnected(m);
                     break;
-                case "request-certificate-password":
+                case NetCommand.NOTIF_REQ_CERT_PASSWORD:
                     receiveCertPassword(m);
                     break;
-                case "wifi-connect-result":
+                case NetCommand.NOTIF_CONNECT_WIFI_RESULT:
                     receiveWifiConnectResult(m);
                     break;
-                case "wifi-access-point":
+                case NetCommand.WIFI_ACCESS_POINT:
                     receiveWifiAccessPoint(m);
                     break;
-                case "install-certificate-result":
+                case NetCommand.NOTIF_INSTALL_CERT_RESULT:
                     receiveInstallCertResult(m);
                     break;
-                case "wifi-country-code":
+                case NetCommand.WIFI_COUNTRY_CODE:
                     m = receiveWifiCountryCode(m);
                     break;
                 default:
@@ -760,31 +760,31 @@ namespace ServiceWpf
         {
             switch (m.getCommand())
             {
-                case "ready":
+                case InternalCommand.READY:
                     receiveInternalReady();
                     break;
-                case "internal-fwup":
+                case InternalCommand.INTERNAL_FWUP:
                     receiveInternalFirmwareUpdate(m);
                     break;
-                case "internal-upload-picture":
+                case InternalCommand.INTERNAL_UPLOADPIC:
                     receiveInternalUploadPicture(m);
                     break;
-                case "internal-upload-certificate":
+                case InternalCommand.INTERNAL_UPLOADCERT:
                     receiveInternalUploadCertificate(m);
                     break;
-                case "internal-download-log":
+                case InternalCommand.INTERNAL_DL_LOG:
                     receiveInternalDownloadLog(m);
                     break;
-                case "internal-import":
+                case InternalCommand.INTERNAL_IMPORT:
                     receiveInternalImportConfig(m);
                     break;
-                case "internal-export":
+                case InternalCommand.INTERNAL_EXPORT:
                     receiveInternalExportConfig(m);
                     break;
-                case "internal-connection":
+                case InternalCommand.INTERNAL_CONNECTION:
                     receiveInternalDisconnect();
                     break;
-                case "going-down":
+                case InternalCommand.SHUTDOWN:
                     return (true);
                 default:
                     break;
@@ -1987,7 +1987,7 @@ namespace ServiceWpf
         private void buttonAudioSubmit_Click(object sender, RoutedEventArgs e)
         {
             bool enableUacNextState = (checkboxEnableUAC.IsChecked == true);
-            bool enableUacCurrentState = Utility.StrToBool(getDeviceSetting("uac"));
+            bool enableUacCurrentState = Utility.StrToBool(getDeviceSetting(AudioCommand.UAC));
             
             if (enableUacNextState != enableUacCurrentState)
             {
@@ -2551,176 +2551,176 @@ namespace ServiceWpf
             Property prop;
 
             // Home
-            prop = new Property(null, "base-sernum", textblockSerialNumber);
+            prop = new Property(null, SysCommand.SERIAL_NUMBER, textblockSerialNumber);
             mProps.AddLast(prop);
-            prop = new Property(null, "bt-status", null);
+            prop = new Property(null, BtCommand.STATUS, null);
             mProps.AddLast(prop);
-            prop = new Property(null, "bt-name", textblockBluetoothName);
+            prop = new Property(null, BtCommand.NAME, textblockBluetoothName);
             mProps.AddLast(prop);
-            prop = new Property(null, "bt-mac", textblockBluetoothMacAddress);
+            prop = new Property(null, BtCommand.MAC, textblockBluetoothMacAddress);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "wifi-enable", checkboxEnableWiFi);
+            prop = new Property(buttonNetworkSubmit, NetCommand.WIFI_ENABLE, checkboxEnableWiFi);
             mProps.AddLast(prop);
-            prop = new Property(null, "wifi-connected", null);
+            prop = new Property(null, NetCommand.WIFI_CONNECTED, null);
             mProps.AddLast(prop);
-            prop = new Property(null, "ipv4-ip", textblockIpAddress);
+            prop = new Property(null, NetCommand.IPv4_ADDR, textblockIpAddress);
             mProps.AddLast(prop);
-            prop = new Property(null, "mac", textblockWiFiMacAddress);
+            prop = new Property(null, NetCommand.MAC, textblockWiFiMacAddress);
             mProps.AddLast(prop);
 
             // Admin
-            prop = new Property(buttonAdminSubmit, "auto-power", checkboxEnableAutoWakeUp);
+            prop = new Property(buttonAdminSubmit, SysCommand.AUTO_WAKE_UP, checkboxEnableAutoWakeUp);
             mProps.AddLast(prop);
-            prop = new Property(buttonAdminSubmit, "power-saving-mode", checkboxEnablePowerSavingMode);
+            prop = new Property(buttonAdminSubmit, SysCommand.POWER_SAVING_MODE, checkboxEnablePowerSavingMode);
             mProps.AddLast(prop);
-            prop = new Property(buttonAdminSubmit, "power-saving-time", sliderPowerSavingTimeout);
+            prop = new Property(buttonAdminSubmit, SysCommand.POWER_SAVING_TIME, sliderPowerSavingTimeout);
             mProps.AddLast(prop);
-            prop = new Property(buttonAdminSubmit, "auto-monitor-off-time", sliderAutoMonitorOffTime);
+            prop = new Property(buttonAdminSubmit, SysCommand.AUTO_MON_OFF_TIME, sliderAutoMonitorOffTime);
             mProps.AddLast(prop);
 
             // Audio
-            prop = new Property(buttonAudioSubmit, "mic-eq-enable", checkboxEnableMicHPF);
+            prop = new Property(buttonAudioSubmit, AudioCommand.MIC_HPF_ENABLE, checkboxEnableMicHPF);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "mic-eq-type", comboboxMicHPF);
+            prop = new Property(buttonAudioSubmit, AudioCommand.MIC_HPF_TYPE, comboboxMicHPF);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "mic-soundcap", checkboxEnableFaceFocusBeamforming);
+            prop = new Property(buttonAudioSubmit, AudioCommand.MIC_FACEFOCUS_BEAMFORMING, checkboxEnableFaceFocusBeamforming);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "mic-denoiser", checkboxEnableMicSelfSilence);
+            prop = new Property(buttonAudioSubmit, AudioCommand.MIC_SELF_SILENCE, checkboxEnableMicSelfSilence);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "speaker-eq-enable", checkboxEnableSpeakerEQ);
+            prop = new Property(buttonAudioSubmit, AudioCommand.SPEAKER_EQ_ENABLE, checkboxEnableSpeakerEQ);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "speaker-eq-type", comboboxSpekaerEQ);
+            prop = new Property(buttonAudioSubmit, AudioCommand.SPEAKER_EQ_TYPE, comboboxSpekaerEQ);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "auto-speaker-volume", checkboxEnableSelfVolumeBalancer);
+            prop = new Property(buttonAudioSubmit, AudioCommand.SELF_VOLUME_BALANCER, checkboxEnableSelfVolumeBalancer);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "analog-audio-enable", checkboxEnableAnalogAudio);
+            prop = new Property(buttonAudioSubmit, AudioCommand.ANALOG_AUDIO_ENABLE, checkboxEnableAnalogAudio);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "analog-audio-type", comboboxAnalogAudio);
+            prop = new Property(buttonAudioSubmit, AudioCommand.ANALOG_AUDIO_TYPE, comboboxAnalogAudio);
             mProps.AddLast(prop);
-            prop = new Property(buttonAudioSubmit, "uac", checkboxEnableUAC);
+            prop = new Property(buttonAudioSubmit, AudioCommand.UAC, checkboxEnableUAC);
             mProps.AddLast(prop);
 
             // Bluetooth
-            prop = new Property(buttonBluetoothSubmit, "bt-enable", checkboxEnableBluetooth);
+            prop = new Property(buttonBluetoothSubmit, BtCommand.BT_ENABLE, checkboxEnableBluetooth);
             mProps.AddLast(prop);
-            prop = new Property(buttonBluetoothSubmit, "bt-name", textboxDeviceName);
+            prop = new Property(buttonBluetoothSubmit, BtCommand.NAME, textboxDeviceName);
             mProps.AddLast(prop);
-            prop = new Property(buttonBluetoothSubmit, "bt-pair-timeout", sliderPairingAndConnectionTimeout);
+            prop = new Property(buttonBluetoothSubmit, BtCommand.PAIR_TIMEOUT, sliderPairingAndConnectionTimeout);
             mProps.AddLast(prop);
-            prop = new Property(buttonBluetoothSubmit, "bt-auto-unpair-on-disconnect", checkboxEnableAutoUnpairOnDisconnect);
+            prop = new Property(buttonBluetoothSubmit, BtCommand.AUTO_UNPAIR, checkboxEnableAutoUnpairOnDisconnect);
             mProps.AddLast(prop);
-            prop = new Property(null, "bt-connected", null);
+            prop = new Property(null, BtCommand.CONNECTED, null);
             mProps.AddLast(prop);
-            prop = new Property(null, "bt-paired-list", null);
+            prop = new Property(null, BtCommand.PAIRED_LIST, null);
             mProps.AddLast(prop);
 
             // Camera
-            prop = new Property(null, "camera-pan", sliderPan);
+            prop = new Property(null, CamCommand.PAN, sliderPan);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-tilt", sliderTilt);
+            prop = new Property(null, CamCommand.TILT, sliderTilt);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-zoom", sliderZoom);
+            prop = new Property(null, CamCommand.ZOOM, sliderZoom);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-brightness", sliderBrightness);
+            prop = new Property(null, CamCommand.BRIGHTNESS, sliderBrightness);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-contrast", sliderContrast);
+            prop = new Property(null, CamCommand.CONTRAST, sliderContrast);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-saturation", sliderSaturation);
+            prop = new Property(null, CamCommand.SATURATION, sliderSaturation);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-sharpness", sliderSharpness);
+            prop = new Property(null, CamCommand.SHARPNESS, sliderSharpness);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-white-balance", sliderWhiteBalance);
+            prop = new Property(null, CamCommand.WHITE_BALANCE, sliderWhiteBalance);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-white-balance-auto", checkboxAutoWhiteBalance);
+            prop = new Property(null, CamCommand.WHITE_BALANCE_AUTO, checkboxAutoWhiteBalance);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-gain", sliderGain);
+            prop = new Property(null, CamCommand.GAIN, sliderGain);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-exposure", sliderExposure);
+            prop = new Property(null, CamCommand.EXPOSURE, sliderExposure);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-exposure-auto", checkboxAutoExposure);
+            prop = new Property(null, CamCommand.EXPOSURE_AUTO, checkboxAutoExposure);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-backlight", checkboxBacklight);
+            prop = new Property(null, CamCommand.BACKLIGHT, checkboxBacklight);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-anti-flicker", comboboxAntiFlicker);
+            prop = new Property(null, CamCommand.ANTI_FLICKER, comboboxAntiFlicker);
             mProps.AddLast(prop);
 
             // Smart Framing
-            prop = new Property(null, "camera-enable-smart-framing", checkboxEnableSmartFraming);
+            prop = new Property(null, CamCommand.ENABLE_SMART_FRAMING, checkboxEnableSmartFraming);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-framing-mode", comboboxSmartFramingMode);
+            prop = new Property(null, CamCommand.SMARTFRAMING_MODE, comboboxSmartFramingMode);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-zone-depth", sliderSmartFramingMaxDistance);
+            prop = new Property(null, CamCommand.SMARTFRAMING_MAXDIST, sliderSmartFramingMaxDistance);
             mProps.AddLast(prop);
-            prop = new Property(null, "camera-zone-angle", sliderSmartFramingAngle);
+            prop = new Property(null, CamCommand.SMARTFRAMING_ANGLE, sliderSmartFramingAngle);
             mProps.AddLast(prop);
 
             // Display
-            prop = new Property(buttonDisplaySubmit, "hdmi", checkboxEnableHDMI);
+            prop = new Property(buttonDisplaySubmit, DisplayCommand.HDMI, checkboxEnableHDMI);
             mProps.AddLast(prop);
-            prop = new Property(buttonDisplaySubmit, "displaylink", checkboxEnableDisplayLink);
+            prop = new Property(buttonDisplaySubmit, DisplayCommand.DISPLAYLINK, checkboxEnableDisplayLink);
             prop.setOptions(new Property.Options(true)); // allow submit even if checkbox is disabled
             mProps.AddLast(prop);
-            prop = new Property(null, "idle-image", null);
+            prop = new Property(null, DisplayCommand.IDLE_SCREEN_IMAGE, null);
             mProps.AddLast(prop);
 
             // Network
-            prop = new Property(buttonNetworkSubmit, "wifi-auto-connect", checkboxEnableAutoConnect);
+            prop = new Property(buttonNetworkSubmit, NetCommand.WIFI_AUTO_CONNECT, checkboxEnableAutoConnect);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "ipv4-ip", textboxIPv4Address);
+            prop = new Property(buttonNetworkSubmit, NetCommand.IPv4_ADDR, textboxIPv4Address);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "ipv4-subnet", textboxIPv4Subnet);
+            prop = new Property(buttonNetworkSubmit, NetCommand.IPv4_SUBNET, textboxIPv4Subnet);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "ipv4-gateway", textboxIPv4Gateway);
+            prop = new Property(buttonNetworkSubmit, NetCommand.IPv4_GATEWAY, textboxIPv4Gateway);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "ipv4-dns1", textboxIPv4PrimaryDns);
+            prop = new Property(buttonNetworkSubmit, NetCommand.IPv4_DNS1, textboxIPv4PrimaryDns);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "ipv4-dns2", textboxIPv4SecondaryDns);
+            prop = new Property(buttonNetworkSubmit, NetCommand.IPv4_DNS2, textboxIPv4SecondaryDns);
             mProps.AddLast(prop);
-            prop = new Property(buttonNetworkSubmit, "dhcp", checkboxEnableDhcp);
+            prop = new Property(buttonNetworkSubmit, NetCommand.DHCP_ENABLE, checkboxEnableDhcp);
             mProps.AddLast(prop);
 
             // Region
-            prop = new Property(buttonRegionSubmit, "time-zone", comboboxTimezone);
+            prop = new Property(buttonRegionSubmit, SysCommand.TIMEZONE, comboboxTimezone);
             mProps.AddLast(prop);
-            prop = new Property(buttonRegionSubmit, "ntp-enable", checkboxEnableNTP);
+            prop = new Property(buttonRegionSubmit, SysCommand.NTP_ENABLE, checkboxEnableNTP);
             mProps.AddLast(prop);
-            prop = new Property(buttonRegionSubmit, "ntp1", textboxNTPServer1);
+            prop = new Property(buttonRegionSubmit, SysCommand.NTP_SERVER_1, textboxNTPServer1);
             mProps.AddLast(prop);
-            prop = new Property(buttonRegionSubmit, "ntp2", textboxNTPServer2);
+            prop = new Property(buttonRegionSubmit, SysCommand.NTP_SERVER_2, textboxNTPServer2);
             mProps.AddLast(prop);
-            prop = new Property(buttonRegionSubmit, "ntp3", textboxNTPServer3);
+            prop = new Property(buttonRegionSubmit, SysCommand.NTP_SERVER_3, textboxNTPServer3);
             mProps.AddLast(prop);
-            prop = new Property(buttonRegionSubmit, "ntp4", textboxNTPServer4);
+            prop = new Property(buttonRegionSubmit, SysCommand.NTP_SERVER_4, textboxNTPServer4);
             mProps.AddLast(prop);
 
             // conditional settings
-            prop = new Property(buttonAudioSubmit, "echo-suppression", comboboxEchoSuppression);
+            prop = new Property(buttonAudioSubmit, AudioCommand.ECHO_SUPPRESSION, comboboxEchoSuppression);
             if (Utility.IsNewerOrSameVersion(mConnectedDevice.Version, ModelParams.V1_0_1))
             {
                 mProps.AddLast(prop);
             }
 
-            prop = new Property(null, "hostname", textblockWiFiHostname);
+            prop = new Property(null, NetCommand.HOSTNAME, textblockWiFiHostname);
             if (Utility.IsNewerOrSameVersion(mConnectedDevice.Version, ModelParams.V1_1_0))
             {
                 mProps.AddLast(prop);
             }
-            prop = new Property(buttonNetworkSubmit, "hostname", textboxHostname);
+            prop = new Property(buttonNetworkSubmit, NetCommand.HOSTNAME, textboxHostname);
             if (Utility.IsNewerOrSameVersion(mConnectedDevice.Version, ModelParams.V1_1_0))
             {
                 mProps.AddLast(prop);
             }
 
-            prop = new Property(buttonDisplaySubmit, "osd-menu", checkboxEnableOsdMenu);
+            prop = new Property(buttonDisplaySubmit, DisplayCommand.OSD_MENU, checkboxEnableOsdMenu);
             if (Utility.IsNewerOrSameVersion(mConnectedDevice.Version, ModelParams.V1_4_0))
             {
                 mProps.AddLast(prop);
             }
 
-            prop = new Property(buttonNetworkSubmit, "wifi-country-code", comboboxWiFiCountryCode);
+            prop = new Property(buttonNetworkSubmit, NetCommand.WIFI_COUNTRY_CODE, comboboxWiFiCountryCode);
             mProps.AddLast(prop);
 
-            prop = new Property(null, "device-status", null);
+            prop = new Property(null, SysCommand.DEVICE_STATUS, null);
             mProps.AddLast(prop);
         }
 
@@ -2989,7 +2989,7 @@ namespace ServiceWpf
             else if (obj.GetType() == typeof(ComboBox))
             {
                 var combobox = (ComboBox)obj;
-                if (cmd == "wifi-country-code")
+                if (cmd == NetCommand.WIFI_COUNTRY_CODE)
                 {
                     // don't send country code if there's no item matching to selected index
                     if (set && !NetworkConstants.isExistWiFiCountryCodeFromIndex(combobox.SelectedIndex))

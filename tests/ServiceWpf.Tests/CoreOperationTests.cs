@@ -12,9 +12,10 @@ using Xunit;
 namespace ServiceWpf.Tests
 {
     /// <summary>
-    /// One test a job, through Core as MainWindow and the dialogs use it.
+    /// One test for each operation the program offers, through Core as MainWindow and the dialogs
+    /// use it.
     /// </summary>
-    public class CoreJobTests
+    public class CoreOperationTests
     {
         private static string md5(string text)
         {

@@ -9,9 +9,9 @@ using Xunit;
 namespace ServiceWpf.Tests
 {
     /// <summary>
-    /// The rules and error paths the jobs rest on.
+    /// Edge cases and error paths of Core, CoreMessage and the constant lookups.
     /// </summary>
-    public class CoreRuleTests
+    public class CoreEdgeCaseTests
     {
         [Fact]
         public void AValueWithAQuoteAndABackslashSurvivesSetAndGet()
